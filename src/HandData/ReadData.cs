@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using YF_DataServer.Currency;
+using YF_DataServer.Entity.SourceData;
+using Newtonsoft.Json;
+
+namespace YF_Data_Server.HandData
+{
+    /// <summary>
+    /// 读取数据文件转为实体集合
+    /// </summary>
+    public class ReadData
+    {
+        //父目录地址
+        private static string ParentFullName = "";
+
+        /// <summary>
+        /// 初始化构造函数
+        /// </summary>
+        static ReadData()
+        {
+            // The base directory usually ends in a separator, so Parent is the folder that
+            // contains the program folder, not the program folder itself.
+            DirectoryInfo parentD_1 = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent;
+            if (parentD_1 == null)
+            {
+                // This runs inside the static constructor. The message box blocks the first call
+                // into ReadData until the user closes it.
+                MessageBox.Show("接收软件父目录获取错误！运行出错");
+                // Application.Exit does not stop the current call, so ParentFullName stays empty
+                // and the method that triggered this constructor still runs.
+                Application.Exit();
+                return;
+            }
+            ParentFullName = parentD_1.FullName;
+        }
+
+        /// <summary>
+        /// 解析流速数据
+        /// </summary>
+        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="FileName">文件名</param>
+        /// <param name="Data_Speeds">流速数据集合</param>
+        /// <param name="DelSpeeds">删除日志集合</param>
+        public static async Task Data_Speed(string DateNewPath, string FileName, List<YF_DATA_LS> Data_Speeds, List<string> DelSpeeds)
+        {
+            // The whole file is read into memory. An empty file gives no lines and leaves the list
+            // unchanged.
+            var Data_Speed_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            Data_Speed_Strings.ForEach(Data_Speed =>
+            {
+                // Empty lines, such as a trailing newline, are skipped without any error. A line
+                // of only spaces is not empty and falls to the field-count check.
+                if (!String.IsNullOrEmpty(Data_Speed))
+                {
+                    //字符串转对象
+                    var StrArr = Data_Speed.Split(',');
+                    // Only lines with exactly 14 comma-separated fields are accepted; others are
+                    // dropped without a log. A comma inside a value shifts the count and drops the
+                    // line.
+                    if (StrArr.Length == 14)
+                    {
+                        // Conversion happens inside the initializer, so a bad date or number
+                        // throws, aborts the rest of the file and leaves earlier rows in the list.
+                        // Parsing uses the current culture, so "1,5" style decimals would split
+                        // anyway.
+                        Data_Speeds.Add(new YF_DATA_LS()
+                        {
+                            STCD = StrArr[0],
+                            YMDHM = Convert.ToDateTime(StrArr[1]),
+                            DOWNDATE = Convert.ToDateTime(StrArr[2]),
+                            NFOINDEX = StrArr[3],
+                            DATATYPE = StrArr[4],
+                            LS1 = Convert.ToDouble(StrArr[5]),
+                            LS2 = Convert.ToDouble(StrArr[6]),
+                            LS3 = Convert.ToDouble(StrArr[7]),
+                            LS4 = Convert.ToDouble(StrArr[8]),
+                            LS5 = Convert.ToDouble(StrArr[9]),
+                            Z = Convert.ToDouble(StrArr[10]),
+                            MJ = Convert.ToDouble(StrArr[11]),
+                            Q = Convert.ToDouble(StrArr[12]),
+                            OnlyId = StrArr[13]
+                        });
+                    }
+                }
+            });
+        }
+        /// <summary>
+        /// 解析墒情数据
+        /// </summary>
+        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="FileName">文件名</param>
+        /// <param name="Data_Soils">墒情数据集合</param>
+        /// <param name="DelSoils">删除日志集合</param>
+        public static async Task Data_Soil(string DateNewPath, string FileName, List<YF_DATA_SS> Data_Soils, List<string> DelSoils)
+        {
+            // Parsing stops at the first line that fails to convert, and the rows read before it
+            // stay in Data_Soils.
+            var Data_Soil_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            Data_Soil_Strings.ForEach(Data_Soil =>
+            {
+                if (!String.IsNullOrEmpty(Data_Soil))
+                {
+                    //字符串转对象
+                    var StrArr = Data_Soil.Split(',');
+                    // Expects 9 fields. The last two become TZ and DTBZ, which the soil delete
+                    // later matches exactly.
+                    if (StrArr.Length == 9)
+                    {
+                        Data_Soils.Add(new YF_DATA_SS()
+                        {
+                            STCD = StrArr[0],
+                            YMDHM = Convert.ToDateTime(StrArr[1]),
+                            DOWNDATE = Convert.ToDateTime(StrArr[2]),
+                            NFOINDEX = StrArr[3],
+                            DATATYPE = StrArr[4],
+                            DATA = Convert.ToDouble(StrArr[5]),
+                            SOIL = Convert.ToDouble(StrArr[6]),
+                            TZ = StrArr[7],
+                            DTBZ = StrArr[8],
+                        });
+                    }
+                }
+            });
+        }
+        /// <summary>
+        /// 解析雨量数据
+        /// </summary>
+        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="FileName">文件名</param>
+        /// <param name="Data_Auts">雨量数据集合</param>
+        /// <param name="DelAuts">删除日志集合</param>
+        public static async Task Data_Aut(string DateNewPath, string FileName, List<YF_DATA_AUT> Data_Auts, List<string> DelAuts)
+        {
+            // FileName and DelAuts are not used here; the results go only into Data_Auts.
+            var Data_Aut_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            Data_Aut_Strings.ForEach(Data_Aut =>
+            {
+                if (!String.IsNullOrEmpty(Data_Aut))
+                {
+                    //字符串转对象
+                    var StrArr = Data_Aut.Split(',');
+                    // Expects 8 fields: station, two timestamps, index, type, two numbers and WTH.
+                    if (StrArr.Length == 8)
+                    {
+                        var data = new YF_DATA_AUT()
+                        {
+                            STCD = StrArr[0],
+                            YMDHM = Convert.ToDateTime(StrArr[1]),
+                            DOWNDATE = Convert.ToDateTime(StrArr[2]),
+                            NFOINDEX = StrArr[3],
+                            DATATYPE = StrArr[4],
+                            DATA = Convert.ToDouble(StrArr[5]),
+                            DTRN = Convert.ToDouble(StrArr[6]),
+                            WTH = StrArr[7],
+                        };
+                        Data_Auts.Add(data);
+                    }
+                }
+            });
+        }
+        /// <summary>
+        /// 解析水位数据
+        /// </summary>
+        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="FileName">文件名</param>
+        /// <param name="Data_Wats">水位数据集合</param>
+        /// <param name="DelWats">删除日志集合</param>
+        public static async Task Data_Wat(string DateNewPath, string FileName, List<YF_DATA_WAT> Data_Wats, List<string> DelWats)
+        {
+            // Lines are appended to Data_Wats, so a list already holding rows from earlier files
+            // keeps them.
+            var Data_Wat_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            Data_Wat_Strings.ForEach(Data_Wat =>
+            {
+                if (!String.IsNullOrEmpty(Data_Wat))
+                {
+                    //字符串转对象
+                    var StrArr = Data_Wat.Split(',');
+                    // Expects 9 fields. Water level shares the 9-field count with soil data, so
+                    // the file type must be chosen before this method is called.
+                    if (StrArr.Length == 9)
+                    {
+                        Data_Wats.Add(new YF_DATA_WAT()
+                        {
+                            STCD = StrArr[0],
+                            YMDHM = Convert.ToDateTime(StrArr[1]),
+                            DOWNDATE = Convert.ToDateTime(StrArr[2]),
+                            NFOINDEX = StrArr[3],
+                            DATATYPE = StrArr[4],
+                            DATA = Convert.ToDouble(StrArr[5]),
+                            ZR = Convert.ToDouble(StrArr[6]),
+                            Q = Convert.ToDouble(StrArr[7]),
+                            ZRTEND = StrArr[8],
+                        });
+                    }
+                }
+            });
+        }
+        /// <summary>
+        /// 解析电压数据
+        /// </summary>
+        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="FileName">文件名</param>
+        /// <param name="Data_Vlts">电压数据集合</param>
+        /// <param name="DelVlts">删除日志集合</param>
+        public static async Task Data_Vlt(string DateNewPath, string FileName, List<YF_DATA_VLT> Data_Vlts, List<string> DelVlts)
+        {
+            // Same parsing rules as the other readers: blank lines are skipped, lines with the
+            // wrong count are dropped, and conversion errors throw.
+            var Data_Vlt_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            Data_Vlt_Strings.ForEach(Data_Vlt =>
+            {
+                if (!String.IsNullOrEmpty(Data_Vlt))
+                {
+                    //字符串转对象
+                    var StrArr = Data_Vlt.Split(',');
+                    // Expects 7 fields, the fewest of all the readers.
+                    if (StrArr.Length == 7)
+                    {
+                        Data_Vlts.Add(new YF_DATA_VLT()
+                        {
+                            STCD = StrArr[0],
+                            YMDHM = Convert.ToDateTime(StrArr[1]),
+                            DOWNDATE = Convert.ToDateTime(StrArr[2]),
+                            NFOINDEX = StrArr[3],
+                            DATATYPE = StrArr[4],
+                            DATA = Convert.ToDouble(StrArr[5]),
+                            V = Convert.ToDouble(StrArr[6]),
+                        });
+                    }
+                }
+            });
+        }
+        
+    }
+}
