@@ -67,6 +67,7 @@ namespace YF_DATA_Server
             this.ClientSize = new System.Drawing.Size(241, 65);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "DataServer";
+            this.ShowInTaskbar = false;
             this.Text = "远程数据库";
             this.Load += new System.EventHandler(this.Form1_Load);
             this.contextMenuStrip1.ResumeLayout(false);

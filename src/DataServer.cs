@@ -34,6 +34,7 @@ namespace YF_DATA_Server
             this.sqlType = sqlType;
             this.SqliteNo = SqliteNo;
             this.ConnectionString = ConnectionString;
+            SqlSugarConfig.TargetSqlSugar = SqlSugarUtil.Create_SqlSugar(ConnectionString, sqlType);
             // The loop never returns, so it gets its own long-running thread instead of a pool
             // thread. The constructor returns immediately and the form can load while copying goes
             // on.

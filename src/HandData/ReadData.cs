@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using YF_DataServer.Currency;
 using YF_DataServer.Entity.SourceData;
+using YF_Data_Server.Entity.Distinct;
 using Newtonsoft.Json;
 
 namespace YF_Data_Server.HandData
@@ -40,6 +41,124 @@ namespace YF_Data_Server.HandData
         }
 
         /// <summary>
+        /// 读取雨量数据
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="AutNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_AUT> Data_Aut(string DataName, out string AutNewPath)
+        {
+            return Read_Store(DataName, "AUT", Data_Aut, new AutDistinctComparer(), out AutNewPath);
+        }
+        /// <summary>
+        /// 读取水位数据
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="WatNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_WAT> Data_Wat(string DataName, out string WatNewPath)
+        {
+            return Read_Store(DataName, "WAT", Data_Wat, new WatDistinctComparer(), out WatNewPath);
+        }
+        /// <summary>
+        /// 读取电压数据
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="VltNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_VLT> Data_Vlt(string DataName, out string VltNewPath)
+        {
+            return Read_Store(DataName, "VLT", Data_Vlt, new VltDistinctComparer(), out VltNewPath);
+        }
+        /// <summary>
+        /// 读取流速数据
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="SpeedNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_LS> Data_Speed(string DataName, out string SpeedNewPath)
+        {
+            return Read_Store(DataName, "LS", Data_Speed, new SpeedDistinctComparer(), out SpeedNewPath);
+        }
+        /// <summary>
+        /// 读取墒情数据
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="SoilNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_SS> Data_Soil(string DataName, out string SoilNewPath)
+        {
+            return Read_Store(DataName, "SS", Data_Soil, new SoilDistinctComparer(), out SoilNewPath);
+        }
+        /// <summary>
+        /// 读取雨量删除指令
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="AutNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_AUT> Data_Aut_Del(string DataName, out string AutNewPath)
+        {
+            return Read_Store(DataName, "AUT_DEL", Data_Aut, new AutDistinctComparer(), out AutNewPath);
+        }
+        /// <summary>
+        /// 读取水位删除指令
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="WatNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_WAT> Data_Wat_Del(string DataName, out string WatNewPath)
+        {
+            return Read_Store(DataName, "WAT_DEL", Data_Wat, new WatDistinctComparer(), out WatNewPath);
+        }
+        /// <summary>
+        /// 读取电压删除指令
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="VltNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_VLT> Data_Vlt_Del(string DataName, out string VltNewPath)
+        {
+            return Read_Store(DataName, "VLT_DEL", Data_Vlt, new VltDistinctComparer(), out VltNewPath);
+        }
+        /// <summary>
+        /// 读取流速删除指令
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="SpeedNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_LS> Data_Speed_Del(string DataName, out string SpeedNewPath)
+        {
+            return Read_Store(DataName, "LS_DEL", Data_Speed, new SpeedDistinctComparer(), out SpeedNewPath);
+        }
+        /// <summary>
+        /// 读取墒情删除指令
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="SoilNewPath">合并后的文件地址,处理完后删除</param>
+        public static List<YF_DATA_SS> Data_Soil_Del(string DataName, out string SoilNewPath)
+        {
+            return Read_Store(DataName, "SS_DEL", Data_Soil, new SoilDistinctComparer(), out SoilNewPath);
+        }
+        /// <summary>
+        /// 按文件名顺序把种类目录下每个文件的行移到目录旁的一个新文件,再解析新文件并去重。
+        /// 目录为空且没有剩下的新文件时返回空集合;新文件由入库或删除函数在处理完后删除
+        /// </summary>
+        /// <param name="DataName">存储目录名</param>
+        /// <param name="Kind">种类目录名</param>
+        /// <param name="Parse">该种类的解析函数</param>
+        /// <param name="Comparer">该种类的去重比较器</param>
+        /// <param name="NewPath">新文件地址</param>
+        private static List<T> Read_Store<T>(string DataName, string Kind, Func<string, string, List<T>, List<string>, Task> Parse, IEqualityComparer<T> Comparer, out string NewPath)
+        {
+            string KindPath = Path.Combine(ParentFullName, DataName, Kind);
+            NewPath = KindPath + ".txt";
+            if (Directory.Exists(KindPath))
+            {
+                foreach (string FilePath in Directory.GetFiles(KindPath).OrderBy(Name => Name, StringComparer.Ordinal))
+                {
+                    File.AppendAllLines(NewPath, File.ReadAllLines(FilePath));
+                    File.Delete(FilePath);
+                }
+            }
+            List<T> Datas = new List<T>();
+            if (File.Exists(NewPath))
+            {
+                Parse(NewPath, Path.GetFileName(NewPath), Datas, new List<string>()).GetAwaiter().GetResult();
+            }
+            return Datas.Distinct(Comparer).ToList();
+        }
+        /// <summary>
         /// 解析流速数据
         /// </summary>
         /// <param name="DateNewPath">文件地址</param>
@@ -50,7 +169,7 @@ namespace YF_Data_Server.HandData
         {
             // The whole file is read into memory. An empty file gives no lines and leaves the list
             // unchanged.
-            var Data_Speed_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            var Data_Speed_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
             Data_Speed_Strings.ForEach(Data_Speed =>
             {
                 // Empty lines, such as a trailing newline, are skipped without any error. A line
@@ -100,7 +219,7 @@ namespace YF_Data_Server.HandData
         {
             // Parsing stops at the first line that fails to convert, and the rows read before it
             // stay in Data_Soils.
-            var Data_Soil_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            var Data_Soil_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
             Data_Soil_Strings.ForEach(Data_Soil =>
             {
                 if (!String.IsNullOrEmpty(Data_Soil))
@@ -137,7 +256,7 @@ namespace YF_Data_Server.HandData
         public static async Task Data_Aut(string DateNewPath, string FileName, List<YF_DATA_AUT> Data_Auts, List<string> DelAuts)
         {
             // FileName and DelAuts are not used here; the results go only into Data_Auts.
-            var Data_Aut_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            var Data_Aut_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
             Data_Aut_Strings.ForEach(Data_Aut =>
             {
                 if (!String.IsNullOrEmpty(Data_Aut))
@@ -174,7 +293,7 @@ namespace YF_Data_Server.HandData
         {
             // Lines are appended to Data_Wats, so a list already holding rows from earlier files
             // keeps them.
-            var Data_Wat_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            var Data_Wat_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
             Data_Wat_Strings.ForEach(Data_Wat =>
             {
                 if (!String.IsNullOrEmpty(Data_Wat))
@@ -212,7 +331,7 @@ namespace YF_Data_Server.HandData
         {
             // Same parsing rules as the other readers: blank lines are skipped, lines with the
             // wrong count are dropped, and conversion errors throw.
-            var Data_Vlt_Strings = (await File.ReadAllLinesAsync(DateNewPath)).ToList();
+            var Data_Vlt_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
             Data_Vlt_Strings.ForEach(Data_Vlt =>
             {
                 if (!String.IsNullOrEmpty(Data_Vlt))
