@@ -183,7 +183,7 @@ namespace SqlSugar
                 {
                     Count = Kind == Command_Kind.Update ? Update(Transaction, Sets, Wheres) : Delete(Transaction, Wheres);
                 }
-                foreach (T Row in Rows ?? new List<T>())
+                else foreach (T Row in Rows)
                 {
                     var Keys = Values(Row, true);
                     if (Kind == Command_Kind.Delete)
