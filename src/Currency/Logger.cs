@@ -21,7 +21,13 @@ namespace YF_DataServer.Currency
         /// </summary>
         public void LogInfo(LogLevel Level, string Message)
         {
-            Write_Line(Level, Message);
+            lock (Log_Lock)
+            {
+                DateTime Now = DateTime.Now;
+                string LogPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
+                Directory.CreateDirectory(LogPath);
+                File.AppendAllText(Path.Combine(LogPath, Now.ToString("yyyy-MM-dd") + ".log"), $"{Now:yyyy-MM-dd HH:mm:ss} [{Level}] {Message}{Environment.NewLine}");
+            }
         }
 
         /// <summary>
@@ -29,17 +35,7 @@ namespace YF_DataServer.Currency
         /// </summary>
         public void Exception(Exception Ex)
         {
-            Write_Line(LogLevel.Error, Ex.ToString());
-        }
-
-        private void Write_Line(LogLevel Level, string Text)
-        {
-            lock (Log_Lock)
-            {
-                string LogPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log");
-                Directory.CreateDirectory(LogPath);
-                File.AppendAllText(Path.Combine(LogPath, DateTime.Now.ToString("yyyy-MM-dd") + ".log"), $"{DateTime.Now:yyyy-MM-dd HH:mm:ss} [{Level}] {Text}{Environment.NewLine}");
-            }
+            LogInfo(LogLevel.Error, Ex.ToString());
         }
     }
 }

@@ -190,14 +190,14 @@ namespace SqlSugar
                     {
                         Count += Delete(Transaction, Keys);
                     }
-                    else if (Convert.ToInt64(Command(Transaction, $"SELECT COUNT(*) FROM {Table} WHERE {Clause(Keys, " AND ", 0)}", Keys).ExecuteScalar()) > 0)
+                    else if (Convert.ToInt64(Run(Transaction, $"SELECT COUNT(*) FROM {Table} WHERE {Clause(Keys, " AND ", 0)}", Keys, Cmd => Cmd.ExecuteScalar())) > 0)
                     {
                         Count += Update(Transaction, Values(Row, false), Keys);
                     }
                     else
                     {
                         var All = Values(Row, null);
-                        Count += Command(Transaction, $"INSERT INTO {Table} ({string.Join(", ", All.Select(Pair => Scope.Quote(Pair.Key)))}) VALUES ({string.Join(", ", All.Select((Pair, i) => "@p" + i))})", All).ExecuteNonQuery();
+                        Count += Run(Transaction, $"INSERT INTO {Table} ({string.Join(", ", All.Select(Pair => Scope.Quote(Pair.Key)))}) VALUES ({string.Join(", ", All.Select((Pair, i) => "@p" + i))})", All, Cmd => Cmd.ExecuteNonQuery());
                     }
                 }
                 Transaction.Commit();
@@ -207,12 +207,12 @@ namespace SqlSugar
 
         private int Update(DbTransaction Transaction, List<KeyValuePair<string, object>> Columns, List<KeyValuePair<string, object>> Conditions)
         {
-            return Command(Transaction, $"UPDATE {Table} SET {Clause(Columns, ", ", 0)} WHERE {Clause(Conditions, " AND ", Columns.Count)}", Columns.Concat(Conditions)).ExecuteNonQuery();
+            return Run(Transaction, $"UPDATE {Table} SET {Clause(Columns, ", ", 0)} WHERE {Clause(Conditions, " AND ", Columns.Count)}", Columns.Concat(Conditions), Cmd => Cmd.ExecuteNonQuery());
         }
 
         private int Delete(DbTransaction Transaction, List<KeyValuePair<string, object>> Conditions)
         {
-            return Command(Transaction, $"DELETE FROM {Table} WHERE {Clause(Conditions, " AND ", 0)}", Conditions).ExecuteNonQuery();
+            return Run(Transaction, $"DELETE FROM {Table} WHERE {Clause(Conditions, " AND ", 0)}", Conditions, Cmd => Cmd.ExecuteNonQuery());
         }
 
         private string Clause(List<KeyValuePair<string, object>> Pairs, string Separator, int First)
@@ -220,19 +220,24 @@ namespace SqlSugar
             return string.Join(Separator, Pairs.Select((Pair, i) => $"{Scope.Quote(Pair.Key)} = @p{First + i}"));
         }
 
-        private static DbCommand Command(DbTransaction Transaction, string Sql, IEnumerable<KeyValuePair<string, object>> Parameters)
+        /// <summary>
+        /// 按顺序以@p0、@p1…传入参数执行一条SQL,执行后释放命令
+        /// </summary>
+        private static TResult Run<TResult>(DbTransaction Transaction, string Sql, IEnumerable<KeyValuePair<string, object>> Parameters, Func<DbCommand, TResult> Execute)
         {
-            DbCommand Cmd = Transaction.Connection.CreateCommand();
-            Cmd.Transaction = Transaction;
-            Cmd.CommandText = Sql;
-            foreach (var Pair in Parameters)
+            using (DbCommand Cmd = Transaction.Connection.CreateCommand())
             {
-                DbParameter Parameter = Cmd.CreateParameter();
-                Parameter.ParameterName = "@p" + Cmd.Parameters.Count;
-                Parameter.Value = Pair.Value ?? DBNull.Value;
-                Cmd.Parameters.Add(Parameter);
+                Cmd.Transaction = Transaction;
+                Cmd.CommandText = Sql;
+                foreach (var Pair in Parameters)
+                {
+                    DbParameter Parameter = Cmd.CreateParameter();
+                    Parameter.ParameterName = "@p" + Cmd.Parameters.Count;
+                    Parameter.Value = Pair.Value ?? DBNull.Value;
+                    Cmd.Parameters.Add(Parameter);
+                }
+                return Execute(Cmd);
             }
-            return Cmd;
         }
 
         /// <summary>
