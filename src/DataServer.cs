@@ -76,11 +76,20 @@ namespace YF_DATA_Server
                 {
                     // The remote link state is written to the system table only when it changes,
                     // not on every 15-second pass. sqlState starts false, so the first successful
-                    // probe always records "up".
+                    // probe always records "up". A failed update is logged and leaves sqlState as it
+                    // is, so the next pass tries again and copying goes on meanwhile.
                     if (sqlState is false)
                     {
-                        SqlSugarConfig.SystemSqlSugar.Updateable<YF_SQL_INFO>().SetColumns(it => it.SqlState == true).Where(it => it.SqlId == SqliteNo).ExecuteCommand();
-                        sqlState = true;
+                        try
+                        {
+                            SqlSugarConfig.SystemSqlSugar.Updateable<YF_SQL_INFO>().SetColumns(it => it.SqlState == true).Where(it => it.SqlId == SqliteNo).ExecuteCommand();
+                            sqlState = true;
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Instance.LogInfo(LogLevel.Error, "连接状态写入错误");
+                            Logger.Instance.Exception(ex);
+                        }
                     }
                     // Inserts run before deletions in the same pass. A record that is queued for
                     // both in one pass is therefore written first and then removed.
@@ -93,8 +102,16 @@ namespace YF_DATA_Server
                     // so a long outage produces one update, not one every pass.
                     if (sqlState is true)
                     {
-                        SqlSugarConfig.SystemSqlSugar.Updateable<YF_SQL_INFO>().SetColumns(it => it.SqlState == false).Where(it => it.SqlId == SqliteNo).ExecuteCommand();
-                        sqlState = false;
+                        try
+                        {
+                            SqlSugarConfig.SystemSqlSugar.Updateable<YF_SQL_INFO>().SetColumns(it => it.SqlState == false).Where(it => it.SqlId == SqliteNo).ExecuteCommand();
+                            sqlState = false;
+                        }
+                        catch (Exception ex)
+                        {
+                            Logger.Instance.LogInfo(LogLevel.Error, "连接状态写入错误");
+                            Logger.Instance.Exception(ex);
+                        }
                     }
                     // The tray text is replaced on every failed pass, so it keeps showing the
                     // failure until a later pass succeeds and overwrites it.
@@ -411,9 +428,16 @@ namespace YF_DATA_Server
                         }
                     });
                 });
+                // When the remote database no longer answers, the file stays and the next pass
+                // sends its rows again.
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
             }
             // The source file at DataNewPath is removed after either the batch or the row-by-row
-            // pass has returned. A missing file does not throw here.
+            // pass has returned, unless the remote database was lost. A missing file does not throw
+            // here.
             System.IO.File.Delete(DataNewPath);
             return count;
         }
@@ -450,6 +474,10 @@ namespace YF_DATA_Server
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
             }
             System.IO.File.Delete(DataNewPath);
             return count;
@@ -486,6 +514,10 @@ namespace YF_DATA_Server
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
             }
             System.IO.File.Delete(DataNewPath);
             return count;
@@ -522,6 +554,10 @@ namespace YF_DATA_Server
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
             }
             System.IO.File.Delete(DataNewPath);
             return count;
@@ -558,6 +594,10 @@ namespace YF_DATA_Server
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
             }
             System.IO.File.Delete(DataNewPath);
             return count;

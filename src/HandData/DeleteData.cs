@@ -22,8 +22,9 @@ namespace YF_Data_Server.HandData
         /// <param name="DataNewPath">指令文件存储路径</param>
         public static async Task Data_Aut_Del(List<YY_DATA_AUT> Data_Auts, string DataNewPath)
         {
-            // Every path through this method ends by deleting the command file, so one failed
-            // batch still consumes the command; failed rows survive only as log entries.
+            // Every path through this method ends by deleting the command file while the remote
+            // database answers, so one failed batch still consumes the command; failed rows survive
+            // only as log entries.
             var TargetSqlSugar = SqlSugarConfig.TargetSqlSugar;
             try
             {
@@ -54,6 +55,12 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                // When the remote database no longer answers, the command file stays and the next
+                // pass deletes its rows again.
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return;
+                }
             }
             // An exception here, such as an unreadable path, reaches the caller even though the
             // rows are already deleted.
@@ -91,6 +98,10 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return;
+                }
             }
             File.Delete(DataNewPath);
         }
@@ -126,6 +137,10 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return;
+                }
             }
             File.Delete(DataNewPath);
         }
@@ -156,6 +171,10 @@ namespace YF_Data_Server.HandData
                     }
                 });
             });
+            if (!TargetSqlSugar.Ado.IsValidConnection())
+            {
+                return;
+            }
             File.Delete(DataNewPath);
         }
         /// <summary>
@@ -184,7 +203,12 @@ namespace YF_Data_Server.HandData
                     }
                 });
             });
-            // As above, the command file is deleted even when every row failed.
+            // As above, the command file is deleted even when every row failed, unless the remote
+            // database no longer answers.
+            if (!TargetSqlSugar.Ado.IsValidConnection())
+            {
+                return;
+            }
             File.Delete(DataNewPath);
 
         }

@@ -12,7 +12,7 @@ namespace YF_Data_Server.HandData
     /// <summary>
     /// Each method writes one reading type with a single batch call, and falls back to one record
     /// at a time if the batch throws, so a bad record costs only itself. The source file is deleted
-    /// in every case that reaches the end.
+    /// in every case that reaches the end; it stays when the remote database no longer answers.
     /// </summary>
     public class WriteData
     {
@@ -60,11 +60,17 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                // When the remote database no longer answers, the file stays and the next pass
+                // sends its rows again.
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
 
             }
-            // This runs after either path, even when some or all records failed. Failed rows then
-            // survive only in the log. If the delete throws, the count is lost to the caller,
-            // although the rows are already written.
+            // This runs after either path, even when some or all records failed while the remote
+            // database still answered. Failed rows then survive only in the log. If the delete
+            // throws, the count is lost to the caller, although the rows are already written.
             File.Delete(DataNewPath);          
             return count;
         }
@@ -100,9 +106,14 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
 
             }
-            // The file is deleted whatever the outcome of the inserts.
+            // While the remote database answers, the file is deleted whatever the outcome of the
+            // inserts.
             File.Delete(DataNewPath);
             return count;
         }
@@ -140,8 +151,13 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
             }
-            // The file is deleted whatever the outcome of the inserts.
+            // While the remote database answers, the file is deleted whatever the outcome of the
+            // inserts.
             File.Delete(DataNewPath);
             return count;
         }
@@ -179,8 +195,13 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
             }
-            // The file is deleted whatever the outcome of the inserts.
+            // While the remote database answers, the file is deleted whatever the outcome of the
+            // inserts.
             File.Delete(DataNewPath);
             return count;
 
@@ -219,9 +240,14 @@ namespace YF_Data_Server.HandData
                         }
                     });
                 });
+                if (!TargetSqlSugar.Ado.IsValidConnection())
+                {
+                    return count;
+                }
 
             }
-            // The file is deleted whatever the outcome of the inserts.
+            // While the remote database answers, the file is deleted whatever the outcome of the
+            // inserts.
             File.Delete(DataNewPath);
            
             return count;

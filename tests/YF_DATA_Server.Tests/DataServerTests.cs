@@ -54,6 +54,27 @@ namespace YF_DATA_Server.Tests
         }
 
         [Fact]
+        public void System_Table_Down_Keeps_Copying_And_Marks_Link_Up_Once_Back()
+        {
+            Store.Reset("19", "60019");
+            Store.Drop("Data19", "AUT", "a.txt", Store.Kinds[0].Line("60019", 8));
+            var System_Sugar = SqlSugarConfig.SystemSqlSugar;
+            SqlSugarConfig.SystemSqlSugar = SqlSugarUtil.Create_SqlSugar(new MySqlConnectionStringBuilder(Store.System) { Port = 1 }.ConnectionString, SqlType.MySql);
+            try
+            {
+                var Server = new DataServer("19", Store.Target, SqlType.MySql);
+                Store.Wait_Until(() => Tray(Server).Text.StartsWith("本次入库数量:"));
+                Assert.Equal(1, Store.Count("YY_DATA_AUT", "60019"));
+            }
+            finally
+            {
+                SqlSugarConfig.SystemSqlSugar = System_Sugar;
+            }
+            // 下一轮再写入连接状态
+            Store.Wait_Until(() => Link_State("19"));
+        }
+
+        [Fact]
         public void Copy_Pass_Writes_All_Five_Kinds_Once_And_Removes_Files()
         {
             Store.Reset("13", "60013");

@@ -58,6 +58,20 @@ namespace YF_DATA_Server.Tests
         }
 
         [Fact]
+        public async Task Link_Down_Keeps_Source_And_Command_Files_For_The_Next_Pass()
+        {
+            Store.Reset("20", "60020");
+            SqlSugarConfig.TargetSqlSugar = SqlSugarUtil.Create_SqlSugar(new MySqlConnector.MySqlConnectionStringBuilder(Store.Target) { Port = 1 }.ConnectionString, SqlType.MySql);
+            string Source = Store.Drop("Data20", "AUT", "AUT.txt");
+            string Aut_Command = Store.Drop("Data20", "AUT_DEL", "AUT_DEL.txt");
+            string Speed_Command = Store.Drop("Data20", "LS_DEL", "LS_DEL.txt");
+            Assert.Equal(0, await WriteData.Data_Aut_ToSql(new List<YY_DATA_AUT> { Aut("60020", 8, 1) }, Source));
+            await DeleteData.Data_Aut_Del(new List<YY_DATA_AUT> { Aut("60020", 8, 1) }, Aut_Command);
+            await DeleteData.Data_Speed_Del(new List<YY_DATA_LS> { new YY_DATA_LS { STCD = "60020", TM = DateTime.Now } }, Speed_Command);
+            Assert.True(File.Exists(Source) && File.Exists(Aut_Command) && File.Exists(Speed_Command));
+        }
+
+        [Fact]
         public async Task Resending_A_Row_Updates_It()
         {
             Store.Reset("17", "60017");
