@@ -26,8 +26,8 @@ namespace YF_Data_Server.HandData
         {
             // The base directory usually ends in a separator, so Parent is the folder that
             // contains the program folder, not the program folder itself.
-            DirectoryInfo parentD_1 = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent;
-            if (parentD_1 == null)
+            DirectoryInfo ParentDirectory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory).Parent;
+            if (ParentDirectory == null)
             {
                 // This runs inside the static constructor. The message box blocks the first call
                 // into ReadData until the user closes it.
@@ -37,7 +37,7 @@ namespace YF_Data_Server.HandData
                 Application.Exit();
                 return;
             }
-            ParentFullName = parentD_1.FullName;
+            ParentFullName = ParentDirectory.FullName;
         }
 
         /// <summary>
@@ -161,15 +161,15 @@ namespace YF_Data_Server.HandData
         /// <summary>
         /// 解析流速数据
         /// </summary>
-        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="DataNewPath">文件地址</param>
         /// <param name="FileName">文件名</param>
         /// <param name="Data_Speeds">流速数据集合</param>
         /// <param name="DelSpeeds">删除日志集合</param>
-        public static async Task Data_Speed(string DateNewPath, string FileName, List<YF_DATA_LS> Data_Speeds, List<string> DelSpeeds)
+        public static async Task Data_Speed(string DataNewPath, string FileName, List<YF_DATA_LS> Data_Speeds, List<string> DelSpeeds)
         {
             // The whole file is read into memory. An empty file gives no lines and leaves the list
             // unchanged.
-            var Data_Speed_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
+            var Data_Speed_Strings = (await Task.Run(() => File.ReadAllLines(DataNewPath))).ToList();
             Data_Speed_Strings.ForEach(Data_Speed =>
             {
                 // Empty lines, such as a trailing newline, are skipped without any error. A line
@@ -211,15 +211,15 @@ namespace YF_Data_Server.HandData
         /// <summary>
         /// 解析墒情数据
         /// </summary>
-        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="DataNewPath">文件地址</param>
         /// <param name="FileName">文件名</param>
         /// <param name="Data_Soils">墒情数据集合</param>
         /// <param name="DelSoils">删除日志集合</param>
-        public static async Task Data_Soil(string DateNewPath, string FileName, List<YF_DATA_SS> Data_Soils, List<string> DelSoils)
+        public static async Task Data_Soil(string DataNewPath, string FileName, List<YF_DATA_SS> Data_Soils, List<string> DelSoils)
         {
             // Parsing stops at the first line that fails to convert, and the rows read before it
             // stay in Data_Soils.
-            var Data_Soil_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
+            var Data_Soil_Strings = (await Task.Run(() => File.ReadAllLines(DataNewPath))).ToList();
             Data_Soil_Strings.ForEach(Data_Soil =>
             {
                 if (!String.IsNullOrEmpty(Data_Soil))
@@ -249,14 +249,14 @@ namespace YF_Data_Server.HandData
         /// <summary>
         /// 解析雨量数据
         /// </summary>
-        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="DataNewPath">文件地址</param>
         /// <param name="FileName">文件名</param>
         /// <param name="Data_Auts">雨量数据集合</param>
         /// <param name="DelAuts">删除日志集合</param>
-        public static async Task Data_Aut(string DateNewPath, string FileName, List<YF_DATA_AUT> Data_Auts, List<string> DelAuts)
+        public static async Task Data_Aut(string DataNewPath, string FileName, List<YF_DATA_AUT> Data_Auts, List<string> DelAuts)
         {
             // FileName and DelAuts are not used here; the results go only into Data_Auts.
-            var Data_Aut_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
+            var Data_Aut_Strings = (await Task.Run(() => File.ReadAllLines(DataNewPath))).ToList();
             Data_Aut_Strings.ForEach(Data_Aut =>
             {
                 if (!String.IsNullOrEmpty(Data_Aut))
@@ -285,15 +285,15 @@ namespace YF_Data_Server.HandData
         /// <summary>
         /// 解析水位数据
         /// </summary>
-        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="DataNewPath">文件地址</param>
         /// <param name="FileName">文件名</param>
         /// <param name="Data_Wats">水位数据集合</param>
         /// <param name="DelWats">删除日志集合</param>
-        public static async Task Data_Wat(string DateNewPath, string FileName, List<YF_DATA_WAT> Data_Wats, List<string> DelWats)
+        public static async Task Data_Wat(string DataNewPath, string FileName, List<YF_DATA_WAT> Data_Wats, List<string> DelWats)
         {
             // Lines are appended to Data_Wats, so a list already holding rows from earlier files
             // keeps them.
-            var Data_Wat_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
+            var Data_Wat_Strings = (await Task.Run(() => File.ReadAllLines(DataNewPath))).ToList();
             Data_Wat_Strings.ForEach(Data_Wat =>
             {
                 if (!String.IsNullOrEmpty(Data_Wat))
@@ -323,15 +323,15 @@ namespace YF_Data_Server.HandData
         /// <summary>
         /// 解析电压数据
         /// </summary>
-        /// <param name="DateNewPath">文件地址</param>
+        /// <param name="DataNewPath">文件地址</param>
         /// <param name="FileName">文件名</param>
         /// <param name="Data_Vlts">电压数据集合</param>
         /// <param name="DelVlts">删除日志集合</param>
-        public static async Task Data_Vlt(string DateNewPath, string FileName, List<YF_DATA_VLT> Data_Vlts, List<string> DelVlts)
+        public static async Task Data_Vlt(string DataNewPath, string FileName, List<YF_DATA_VLT> Data_Vlts, List<string> DelVlts)
         {
             // Same parsing rules as the other readers: blank lines are skipped, lines with the
             // wrong count are dropped, and conversion errors throw.
-            var Data_Vlt_Strings = (await Task.Run(() => File.ReadAllLines(DateNewPath))).ToList();
+            var Data_Vlt_Strings = (await Task.Run(() => File.ReadAllLines(DataNewPath))).ToList();
             Data_Vlt_Strings.ForEach(Data_Vlt =>
             {
                 if (!String.IsNullOrEmpty(Data_Vlt))
