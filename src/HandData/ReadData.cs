@@ -266,7 +266,7 @@ namespace YF_Data_Server.HandData
                     // Expects 8 fields: station, two timestamps, index, type, two numbers and WTH.
                     if (StrArr.Length == 8)
                     {
-                        var data = new YF_DATA_AUT()
+                        Data_Auts.Add(new YF_DATA_AUT()
                         {
                             STCD = StrArr[0],
                             YMDHM = Convert.ToDateTime(StrArr[1]),
@@ -276,8 +276,7 @@ namespace YF_Data_Server.HandData
                             DATA = Convert.ToDouble(StrArr[5]),
                             DTRN = Convert.ToDouble(StrArr[6]),
                             WTH = StrArr[7],
-                        };
-                        Data_Auts.Add(data);
+                        });
                     }
                 }
             });
