@@ -24,7 +24,7 @@ namespace YF_DATA_Server
         /// <summary>
         /// Suffix appended to every tray tooltip, so all status texts end with the same marker.
         /// </summary>
-        private string SqlT = "--Net6";
+        private string NotifySuffix = "--Net6";
         public DataServer(string SqliteNo, string ConnectionString, SqlType sqlType = SqlType.SqlServer)
         {
             InitializeComponent();
@@ -51,7 +51,7 @@ namespace YF_DATA_Server
             this.WindowState = FormWindowState.Minimized;
             this.ShowInTaskbar = false;
             notifyState.Visible = true;
-            notifyState.Text = "启动正常" + SqlT;
+            notifyState.Text = "启动正常" + NotifySuffix;
         }
 
         private void 退出ToolStripMenuItem_Click(object sender, EventArgs e)
@@ -115,7 +115,7 @@ namespace YF_DATA_Server
                     }
                     // The tray text is replaced on every failed pass, so it keeps showing the
                     // failure until a later pass succeeds and overwrites it.
-                    notifyState.Text = "远程库" + SqliteNo + "连接失败!" + SqlT;
+                    notifyState.Text = "远程库" + SqliteNo + "连接失败!" + NotifySuffix;
                 }
                 // Fixed 15-second pause between passes. It blocks only this long-running task, not
                 // the tray UI thread.
@@ -251,7 +251,7 @@ namespace YF_DATA_Server
                 }
                 // Shown only when every kind in the pass finished without throwing. Any exception
                 // jumps to the catch and leaves the previous tray text in place.
-                notifyState.Text = $"本次入库数量:{count} \r\n 入库时间:" + DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分") + SqlT;
+                notifyState.Text = $"本次入库数量:{count} \r\n 入库时间:" + DateTime.Now.ToString("yyyy年MM月dd日 HH时mm分") + NotifySuffix;
             }
             catch (Exception ex)
             {
